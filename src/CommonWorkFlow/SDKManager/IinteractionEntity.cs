@@ -1,0 +1,10 @@
+namespace CommonWorkFlow.SDKManager
+{
+    public interface IinteractionEntity
+    {
+    }
+
+    public interface ISupervisorCore
+    {
+    }
+}
