@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -92,7 +93,8 @@ namespace UnityEngine
         public static bool HasKey(string key) => Data.ContainsKey(key);
         public static void DeleteKey(string key) => Data.Remove(key);
         public static void DeleteAll() => Data.Clear();
-        public static void Save() => File.WriteAllText(UnityHost.PrefsPath, JsonSerializer.Serialize(Data));
+        public static void Save() => File.WriteAllText(UnityHost.PrefsPath, JsonSerializer.Serialize(Data, FileFormat));
+        private static readonly JsonSerializerOptions FileFormat = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
     }
 
     /// Reads <AppContext.BaseDirectory>/Resources; prefabs are blank placeholders (see UnityHost).
