@@ -81,7 +81,16 @@ public class GameController : MonoBehaviour
             int next = Mathf.Min(GameDataUtils._currentLevel, GameDataUtils.LevelArray.Count - 1);
             GameDataUtils._currentLevelMaxExp = new BigInteger(GameDataUtils.LevelArray[next].ToString());
         }
-        if (levelUp && !GameDataUtils.isHasGuidedScore && GameDataUtils.isGuidedScoreClose < 3 && !GameDataUtils.isShowGuidedScore)
+        if (levelUp)
+        {
+            // Offered after the panel that paid the experience has closed.
+            mLogicScheduler.Schedule(OfferGuidedScore, 0.5f, "OfferGuidedScore");
+        }
+    }
+
+    private void OfferGuidedScore()
+    {
+        if (!GameDataUtils.isHasGuidedScore && GameDataUtils.isGuidedScoreClose < 3 && !GameDataUtils.isShowGuidedScore)
         {
             PanelManager.instance.OpenPanel<UIGuidedScore>().OnShow();
         }

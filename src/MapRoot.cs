@@ -92,7 +92,7 @@ public class MapRoot : MonoBehaviour
         GameDataUtils._achievementBuriedPoint._CurshedNum += crushed;
         Vector3 point = _dPlateing.transform.position + Vector3.up * _dPlateing._DPlateingDivisionPoint;
         PoolManager._ins.DequeueEffect(0).initRig(point);
-        if (GameDataUtils.IsinGuidance && !guidancethreePoint)
+        if (GameDataUtils.IsinGuidance && !guidancethreePoint && !PanelManager.instance.HasOpenPanel)
         {
             guidancethreePoint = true;
             BigInteger collected = GameDataUtils._collectMoney;

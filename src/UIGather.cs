@@ -238,7 +238,7 @@ public class UIGather : BaseView
             }else 
             {
                 SDKSupervisorDemo.GADesignEvent("OffLine_x2Click_Ads", "2");
-                GameController._instance.AddCurrentExpUnit(_money);
+                GameController._instance.AddCurrentExpUnit(cEvent._Money);
             }
         });
        

@@ -67,6 +67,21 @@ public class UIMain : MonoBehaviour
         _gatherAnimation = transform.Find("GatherAnimation").GetComponent<GatherAnimationController>();
         _moneyEffects = _moneyText.transform.parent.GetComponentsInChildren<SingleParticleSysCtrl>();
         _gemEffects = _gemText.transform.parent.GetComponentsInChildren<SingleParticleSysCtrl>();
+        LoopCheckAds();
+    }
+
+    /// <summary>
+    /// The boost and shop rows read whether an ad is ready when they are drawn, so they are
+    /// redrawn while one is.
+    /// </summary>
+    private void LoopCheckAds()
+    {
+        if (SDKSupervisorDemo._ins.HasVideoADS)
+        {
+            CommonFlowEventMonitor._ins.DispatchDBEvent("UpdataBootScrollItem", null);
+            CommonFlowEventMonitor._ins.DispatchDBEvent("ShopCustonScrollCtrl", null);
+        }
+        GameController._instance.mLogicScheduler.Schedule(LoopCheckAds, 2f, "LoopCheckAdsMain");
     }
 
     private void Update()

@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace CommonWorkFlow
 {
@@ -41,16 +42,14 @@ namespace CommonWorkFlow
         public void Update(float dt)
         {
             _time += dt;
-            List<Entry> due = _entries.FindAll(e => e.due <= _time + 1e-6);
-            due.Sort((a, b) => a.due.CompareTo(b.due));
+            // OrderBy is stable, so entries due together keep their scheduling order.
+            List<Entry> due = _entries.FindAll(e => e.due <= _time + 1e-6).OrderBy(e => e.due).ToList();
             foreach (Entry entry in due)
             {
-                _entries.Remove(entry);
-            }
-            foreach (Entry entry in due)
-            {
+                // Still listed until it runs, so an UnSchedule from an earlier action drops it.
                 if (!entry.dropped)
                 {
+                    _entries.Remove(entry);
                     entry.action();
                 }
             }

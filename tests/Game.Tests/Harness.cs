@@ -14,12 +14,13 @@ public static class Harness
     }
 
     /// <summary>Starts the game on the prefs file (a new one when null) and runs its first frames.</summary>
-    public static string Start(string prefs = null)
+    public static string Start(string prefs = null, System.Action beforeBoot = null)
     {
         prefs = prefs ?? NewPrefs();
         UnityHost.Output = null;
         UnityHost.PrefsPath = prefs;
         UnityHost.Reset();
+        beforeBoot?.Invoke();
         UnityHost.Boot(typeof(GameController).Assembly);
         UnityHost.Run(0.2f);
         return prefs;
