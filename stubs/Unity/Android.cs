@@ -66,8 +66,9 @@ namespace UnityEngine
             foreach (string json in batch)
             {
                 GameObject target = GameObject.Find("SDKSupervisor");
-                if (target == null) UnityHost.Log("[Android] no SDKSupervisor for " + json);
-                else target.SendMessage("ReceiveMessage", json);
+                if (target == null) { UnityHost.Log("[Android] no SDKSupervisor for " + json); continue; }
+                UnityHost.Log("[Android] answer " + json);
+                target.SendMessage("ReceiveMessage", json);
             }
         }
     }
