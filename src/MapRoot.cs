@@ -38,6 +38,7 @@ public class MapRoot : MonoBehaviour
     {
         _dPlateing = transform.Find("DPlateing").GetComponent<DPlateing>();
         _motionClip = transform.Find("MotionClip").GetComponent<MotionClip>();
+        // The map prefab holds the effect pool; asking for it wakes it.
         GetComponent<PoolManager>();
         transform.Find("TapArea").GetComponent<Button>().onClick.AddListener(OnTapArea);
         CommonFlowEventMonitor._ins.AddDBEventListener("GatherMoney", OnGatherMoney);

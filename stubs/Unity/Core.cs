@@ -21,12 +21,6 @@ namespace UnityEngine
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is GameObject go) return (T)(Object)Scene.Clone(go, parent);
-            if (original is Component c)
-            {
-                GameObject copy = Scene.Clone(c.gameObject, parent);
-                return (T)(Object)copy.components[c.gameObject.components.IndexOf(c)];
-            }
-            if (original is Material m) return (T)(Object)new Material(m);
             throw new NotSupportedException("Instantiate of " + original.GetType().Name);
         }
 
@@ -62,10 +56,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool inScene)
         {
             this.name = name;
@@ -129,12 +119,6 @@ namespace UnityEngine
             var list = new List<T>();
             foreach (Component c in components) if (c is T t) list.Add(t);
             return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default;
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -208,7 +192,6 @@ namespace UnityEngine
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
         public void SendMessage(string methodName, object value = null) => _gameObject.SendMessage(methodName, value);
     }

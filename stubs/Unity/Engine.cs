@@ -43,7 +43,6 @@ namespace UnityEngine
         public static void Log(object message) => UnityHost.Log("[Log] " + Text(message));
         public static void LogWarning(object message) => UnityHost.Log("[Warning] " + Text(message));
         public static void LogError(object message) => UnityHost.Log("[Error] " + Text(message));
-        public static void LogException(Exception e) => UnityHost.Log("[Exception] " + e);
         private static string Text(object m) => m == null ? "Null" : m.ToString();
     }
 
@@ -125,13 +124,6 @@ namespace UnityEngine
                     if (File.Exists(file)) { made = new TextAsset(File.ReadAllText(file)) { name = baseName }; break; }
                 }
             }
-            else
-            {
-                string dir = Path.GetDirectoryName(Path.Combine(Root, path));
-                if (Directory.Exists(dir))
-                    foreach (string file in Directory.GetFiles(dir, baseName + ".*"))
-                        if (!file.EndsWith(".meta") && Path.GetFileNameWithoutExtension(file) == baseName) { made = Make(typeof(T), file); break; }
-            }
             if (made != null) cache[key] = made;
             return (T)made;
         }
@@ -158,8 +150,6 @@ namespace UnityEngine
         {
             string name = Path.GetFileNameWithoutExtension(file);
             if (type == typeof(Sprite)) return new Sprite { name = name };
-            if (type == typeof(Material)) return new Material(name);
-            if (type == typeof(TextAsset)) return new TextAsset(File.ReadAllText(file)) { name = name };
             return null;
         }
     }
@@ -175,7 +165,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Material(string name) { this.name = name; }
-        public Material(Material source) { name = source.name; }
     }
 
     [AttributeUsage(AttributeTargets.All)] public sealed class SerializeField : Attribute { }

@@ -97,7 +97,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1f;
         /// Every placeholder sprite counts as 100x100; without a sprite nothing changes.
         public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = new Vector2(100, 100); }
     }
