@@ -41,6 +41,8 @@ public static class GameStart
 
         Transform mapScroll = ui.transform.Find("MapScroll");
         mapScroll.gameObject.AddComponent<ScrollRect>().content = (RectTransform)mapScroll.Find("Content");
+        // The content starts where the camera does: DropCameraScroll maps content y 13761 to camera y 1.75.
+        ((RectTransform)mapScroll.Find("Content")).anchoredPosition = new Vector2(0f, 13761f);
         mapScroll.gameObject.AddComponent<DropCameraScroll>();
 
         Type[] panels = { typeof(UIGather), typeof(UILuck), typeof(UILevelUpgrade), typeof(UIAchievements), typeof(UIDashboard), typeof(UIGuidedScore), typeof(GuidanceUIController) };
@@ -63,6 +65,16 @@ public static class GameStart
             }
         }
         gather.Find("diamond_ani/flash").GetComponent<ParticleSystem>();
+        // The clips' events, as the prefabs held them: one per group of banknote copies, one for the gems.
+        AnimationClip banknoteClip = new AnimationClip();
+        for (int i = 1; i <= 5; i++)
+        {
+            banknoteClip.AddEvent(new AnimationEvent { time = 0.2f * i, functionName = "AnimationCoinCallBack" + i });
+        }
+        gather.Find("banknote_ani").GetComponent<Animation>().AddClip(banknoteClip, "bankonte_ani");
+        AnimationClip diamondClip = new AnimationClip();
+        diamondClip.AddEvent(new AnimationEvent { time = 0.2f, functionName = "AnimationCallBack" });
+        gather.Find("diamond_ani").GetComponent<Animation>().AddClip(diamondClip, "diamond_ani");
         gather.gameObject.AddComponent<GatherAnimationController>();
 
         foreach (string text in new[] { "UIMain/Money", "UIMain/Gem" })

@@ -1,7 +1,8 @@
 /*
  * The console player: boots the game on the Unity stand-in, prints every log line, and takes typed
- * commands from stdin: tap PATH, hold PATH SECONDS, wait SECONDS, look, quit. The first argument
- * names the prefs file (default player.prefs in the current directory).
+ * commands from stdin: tap PATH, hold PATH SECONDS, scroll PATH Y, wait SECONDS, look (the camera, then
+ * the texts), quit. The first argument names the prefs file (default player.prefs in the current
+ * directory).
  */
 using System;
 using System.Globalization;
@@ -43,6 +44,17 @@ public static class Program
                     UnityHost.Hold(rest.Substring(0, last), seconds);
                     UnityHost.Run(0.2f);
                     break;
+                case "scroll":
+                    int gap = rest.LastIndexOf(' ');
+                    float y;
+                    if (gap < 0 || !float.TryParse(rest.Substring(gap + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+                    {
+                        Console.WriteLine("usage: scroll PATH Y");
+                        break;
+                    }
+                    UnityHost.Scroll(rest.Substring(0, gap), new Vector2(0f, y));
+                    UnityHost.Run(0.2f);
+                    break;
                 case "wait":
                     float wait;
                     if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out wait))
@@ -53,6 +65,8 @@ public static class Program
                     UnityHost.Run(wait);
                     break;
                 case "look":
+                    Vector3 camera = Camera.main.transform.position;
+                    Console.WriteLine("Main Camera = " + camera.x.ToString(CultureInfo.InvariantCulture) + ", " + camera.y.ToString(CultureInfo.InvariantCulture));
                     foreach (var text in UnityHost.Texts())
                     {
                         Console.WriteLine(text.Key + " = " + text.Value);
@@ -62,7 +76,7 @@ public static class Program
                     UnityHost.Quit();
                     return;
                 default:
-                    Console.WriteLine("commands: tap PATH | hold PATH SECONDS | wait SECONDS | look | quit");
+                    Console.WriteLine("commands: tap PATH | hold PATH SECONDS | scroll PATH Y | wait SECONDS | look | quit");
                     break;
             }
         }

@@ -22,7 +22,7 @@ namespace UnityEngine
             Output?.Invoke(line);
         }
 
-        /// Forgets the whole game world: objects, prefabs, camera, time, Android traffic, loaded prefs, lines.
+        /// Forgets the whole game world: objects, prefabs, camera, time, Android traffic, tweens, clips, loaded prefs, lines.
         public static void Reset()
         {
             Scene.Clear();
@@ -35,6 +35,7 @@ namespace UnityEngine
             OpenedUrls.Clear();
             PlayerPrefs.Forget();
             DG.Tweening.DOTween.HostReset();
+            Animation.running.Clear();
             GameAnalyticsSDK.GameAnalytics.HostReset();
             Umeng.Analytics.HostReset();
             Lines.Clear();
@@ -52,7 +53,7 @@ namespace UnityEngine
             foreach (var p in methods) Scene.Invoke(p.m, null, null);
         }
 
-        /// One frame: Android answers, Start of new behaviours, Update, tweens, scroll notices.
+        /// One frame: Android answers, Start of new behaviours, Update, tweens, animation clips, scroll notices.
         public static void Frame(float dt)
         {
             Time.deltaTime = dt;
@@ -63,6 +64,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Scene.behaviours.ToArray())
                 if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) Scene.Call(mb, "Update");
             DG.Tweening.DOTween.Tick(dt);
+            Animation.Tick(dt);
             foreach (MonoBehaviour mb in Scene.behaviours.ToArray())
                 if (mb is ScrollRect sr && !mb.destroyed && mb.isActiveAndEnabled) sr.Notice();
         }

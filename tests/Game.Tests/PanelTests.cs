@@ -315,12 +315,12 @@ public class PanelTests
         UnityHost.Run(0.1f);
         GameObject notes = F("GatherAnimation/banknote_ani");
         Assert.Equal(-250f, notes.transform.localPosition.y);
-        for (int i = 1; i <= 5; i++) notes.SendMessage("AnimationCoinCallBack" + i);
-        UnityHost.Run(0.25f);
-        Vector2 mid = Pos("GatherAnimation/banknote_ani/coin (12)");
+        UnityHost.Run(0.35f);
+        Vector2 mid = Pos("GatherAnimation/banknote_ani/coin (1)");
         Assert.True(mid.x > 0 && mid.x < 300 && mid.y > 0 && mid.y < 900);
+        Assert.True(Vector2.zero == Pos("GatherAnimation/banknote_ani/coin (12)"));
         Assert.False(F("UIMain/Money/Effect/Particle").GetComponent<ParticleSystem>().isPlaying);
-        UnityHost.Run(0.3f);
+        UnityHost.Run(1.2f);
         for (int i = 1; i <= 12; i++) Assert.True(new Vector2(4000, 4000) == Pos("GatherAnimation/banknote_ani/coin (" + i + ")"));
         Assert.True(F("UIMain/Money/Effect/Particle").GetComponent<ParticleSystem>().isPlaying);
         Assert.False(F("UIMain/Gem/Effect/Particle").GetComponent<ParticleSystem>().isPlaying);
@@ -337,8 +337,7 @@ public class PanelTests
         Tap(Ach + "Button_Gather");
         GameObject gems = F("GatherAnimation/diamond_ani");
         Assert.True(gems.transform.Find("flash").GetComponent<ParticleSystem>().isPlaying);
-        gems.SendMessage("AnimationCallBack");
-        UnityHost.Run(0.3f);
+        UnityHost.Run(0.4f);
         Assert.True(Vector2.zero != Pos("GatherAnimation/diamond_ani/coin (1)"));
         Assert.True(Vector2.zero == Pos("GatherAnimation/diamond_ani/coin (12)"));
         UnityHost.Run(2f);
@@ -350,6 +349,8 @@ public class PanelTests
     public void MapScrollMovesTheCameraAndLerpPosTweensTheContent()
     {
         Go();
+        UnityHost.Scroll(M, Pos("MapScroll/Content") - new Vector2(0, 100));
+        Assert.InRange(Camera.main.transform.position.y, 1.75f, 3f);
         UnityHost.Scroll(M, new Vector2(0, 6938));
         Assert.True(new Vector3(0.23f, 48.55f, -10f) == Camera.main.transform.position);
         UnityHost.Find(M).GetComponent<DropCameraScroll>().LerpPos(13876);
