@@ -150,9 +150,11 @@ public class GameDataUtils
         }
         else
         {
-            // Four to six digits become a three-place decimal, then are cut to decimalPlace
-            // places: 123456 → "123.456" → "123.4" and 1234 → "1.234" → "1.2". Trailing zeros are
-            // not trimmed here, so 1000 gives "1.0".
+            // Up to six digits become a three-place decimal, then are cut to decimalPlace
+            // places: 123456 → "123.456" → "123.4" and 1234 → "1.234" → "1.2". Shorter values are
+            // padded with leading zeros first (123 → "0.123" → "0.1"). Trailing zeros are not
+            // trimmed here, so 1000 gives "1.0".
+            str = str.PadLeft(4, '0');
             if (decimalPlace != 0 && str.Length > 3)
             {
                 str = str.Insert(str.Length - 3, ".");

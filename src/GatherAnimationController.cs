@@ -164,7 +164,7 @@ public class GatherAnimationController : MonoBehaviour
          EndPos, 0.5f).SetEase(Ease.InCubic).OnComplete(() =>
          {
              _bezier.anchoredPosition = Vector3.one * 4000;
-             if (_AnimationType == 0)
+             if (System.Array.IndexOf(coinCopyObj, _bezier) >= 0)
              {
                  PlayeEffectFlyEnd(coinCollectEffects);
 

@@ -96,7 +96,7 @@ public class UIGuidedScore : BaseView
     }
     void closeNextPlane()
     {
-        _btnCloseAnim.Play();
+        (_star4less.gameObject.activeSelf ? _btn4lessNextAnim : _btn4moreNextAnim).Play();
         RestSetOnly();
         GameDataUtils.isGuidedScoreClose++;
         SDKSupervisorDemo.GADesignEvent("Judge_Click", "1");

@@ -84,7 +84,8 @@ public class UILuck : BaseView
         {
             buttonADS.interactable = true;
             buttonADS.image.material = null;
-            
+            buttonADSImage.material = null;
+            buttonADSText.material = null;
             return;
         }
         GameController._instance.mLogicScheduler.Schedule(loopCheckAdsShowStateLuck, 0.1f, "loopCheckAdsShowStateLuck");

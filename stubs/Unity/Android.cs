@@ -7,9 +7,10 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : System.IDisposable
     {
         internal AndroidJavaObject() { }
+        public void Dispose() { }
         public virtual void Call(string methodName, params object[] args) =>
             UnityHost.Log("[Android] " + methodName + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a ?? "null")) + ")");
     }

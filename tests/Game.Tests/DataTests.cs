@@ -29,6 +29,9 @@ public class DataTests
 
     [Theory]
     [InlineData("0", 1, "0")]
+    [InlineData("5", 1, "0.0 ")]
+    [InlineData("123", 1, "0.1 ")]
+    [InlineData("123", 0, "0 ")]
     [InlineData("1000", 1, "1.0 ")]
     [InlineData("123456", 1, "123.4 ")]
     [InlineData("1034567", 1, "1K")]

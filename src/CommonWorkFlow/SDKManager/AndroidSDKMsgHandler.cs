@@ -68,9 +68,11 @@ namespace CommonWorkFlow.SDKManager
         /// </summary>
         public void InvokeSDKFunc(string Funcname, params object[] args)
         {
-            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-            currentActivity.Call(Funcname, args);
+            using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                currentActivity.Call(Funcname, args);
+            }
         }
 
         /// <summary>
