@@ -74,8 +74,7 @@ public class GameDataUtils
     /// </summary>
     public static BigInteger getBigInteger(int num, int unitNum)
     {
-        BigInteger result = num * new BigInteger(10L).pow(unitNum * 3);
-        return result;
+        return num * new BigInteger(10L).pow(unitNum * 3);
     }
 
     /// <summary>
@@ -230,8 +229,7 @@ public class GameDataUtils
     /// </summary>
     public static long getIntByUnit(BigInteger bigNum, int unit)
     {
-        long value = (bigNum / new BigInteger(10L).pow(unit)).LongValue();
-        return value;
+        return (bigNum / new BigInteger(10L).pow(unit)).LongValue();
     }
 
     public static BigInteger GetBigIntegerInString(string strInt)

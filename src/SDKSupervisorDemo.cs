@@ -201,7 +201,7 @@ public class SDKSupervisorDemo : SDKSupervisor
 
     public override void DeployUsefullFunc()
     {
-        _androidSDKMsgHandler.DeployReceiveFunc("receivedAdMsg", new Callback<JsonObject>(receivedAdMsg));
+        _androidSDKMsgHandler.DeployReceiveFunc("receivedAdMsg", receivedAdMsg);
     }
 
     public void FBDataPurchase(float price, int state)
@@ -245,7 +245,7 @@ public class SDKSupervisorDemo : SDKSupervisor
             CanScreenASDShow = true;
             return;
         }
-        GameController._instance.mLogicScheduler.Schedule(new Action(loopAdsShowCD), 1f, "loopAdsShowCD");
+        GameController._instance.mLogicScheduler.Schedule(loopAdsShowCD, 1f, "loopAdsShowCD");
     }
 
     /// <summary>

@@ -1,7 +1,5 @@
-using System;
 using CommonWorkFlow.UIBase;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 public class UIAchievements : BaseView
 {
@@ -14,7 +12,7 @@ public class UIAchievements : BaseView
 		this.achivementsCustonScrollCtrl = base.transform.Find("Scroll View").GetComponent<AchivementsCustonScrollCtrl>();
 		this.closeBtn = base.transform.Find("Panel/Button_Close/Image").GetComponent<Button>();
 		this.closeBtnAnim = this.closeBtn.GetComponent<Animation>();
-		this.closeBtn.onClick.AddListener(new UnityAction(this.OnCloseBtn));
+		this.closeBtn.onClick.AddListener(this.OnCloseBtn);
 	}
 	private void OnCloseBtn()
 	{
@@ -24,7 +22,7 @@ public class UIAchievements : BaseView
 		}
 		this.closeBtnAnim.Play();
 		this.isclose = true;
-		SDKSupervisorDemo.GADesignEvent("Achieve_Click_Close", new string[0]);
+		SDKSupervisorDemo.GADesignEvent("Achieve_Click_Close");
 		GameController._instance.mLogicScheduler.Schedule(delegate
 		{
 			PanelManager.instance.CloseCurrentPanel();
@@ -34,7 +32,7 @@ public class UIAchievements : BaseView
 	}
 	public void OnShow()
 	{
-		SDKSupervisorDemo.GADesignEvent("Achieve_Appear", new string[0]);
+		SDKSupervisorDemo.GADesignEvent("Achieve_Appear");
 		this.LoopCheckAds();
 	}
 	private void LoopCheckAds()
@@ -43,6 +41,6 @@ public class UIAchievements : BaseView
 		{
 			CommonWorkFlow.CommonFlowEventMonitor._ins.DispatchDBEvent("UpdataAchievementsScrollItem", null);
 		}
-		GameController._instance.mLogicScheduler.Schedule(new Action(this.LoopCheckAds), 2f, "LoopCheckAds");
+		GameController._instance.mLogicScheduler.Schedule(this.LoopCheckAds, 2f, "LoopCheckAds");
 	}
 }

@@ -74,11 +74,9 @@ public class UIAchievementsOptionItem : BaseCell<AchievementOptionData>
 
         _CurrentItem = item;
         _mainTitle.text = GameDataUtils._languageInfor.Achievements[item._StrID];
+        BigInteger finalNum = new BigInteger(item._targetNum);
         // Stays 0 when _StrID matches none of the switch cases.
-        BigInteger finalNum = 0;
         BigInteger currentNum = 0;
-
-        finalNum = new BigInteger(item._targetNum);
 
         switch (item._StrID)
         {
@@ -228,8 +226,7 @@ public class UIAchievementsOptionItem : BaseCell<AchievementOptionData>
         {
             return;
         }
-        int rewordMoney = 0;
-        rewordMoney = _CurrentItem._reworldNum;
+        int rewordMoney = _CurrentItem._reworldNum;
         if (mutil == 2)
         {
             SDKSupervisorDemo._ins.ShowADS(2, 11, () =>

@@ -47,7 +47,7 @@ public class UIDashboard : BaseView
 
 	private void OnAdsButtonClick()
 	{
-		SDKSupervisorDemo.GADesignEvent("IncomePower_x" + (GameDataUtils._AllBuffsList[2].mlevel + 1) + "Click", new string[0]);
+		SDKSupervisorDemo.GADesignEvent("IncomePower_x" + (GameDataUtils._AllBuffsList[2].mlevel + 1) + "Click");
 		ADSPlayButton.interactable = false;
 		ImageGrey.OnImageGrey(adsButtonImage);
 		ImageGrey.OnImageGrey(adsImage);
@@ -55,7 +55,7 @@ public class UIDashboard : BaseView
 		adsButtonText.text = "Loading";
 		SDKSupervisorDemo._ins.ShowADS(2, 10, delegate
 		{
-			SDKSupervisorDemo.GADesignEvent("IncomePower_x" + (GameDataUtils._AllBuffsList[2].mlevel + 1) + "Ads", new string[] { "2" });
+			SDKSupervisorDemo.GADesignEvent("IncomePower_x" + (GameDataUtils._AllBuffsList[2].mlevel + 1) + "Ads", "2");
 			GameController._instance._mapRoot.AddDefineBuff("CashX2");
 			profitTimeText.text = GameController._instance._mapRoot.timeTextBuffADS;
 			if (GameDataUtils._AllBuffsList[2].mlevel < angleArrays.Length)
@@ -69,7 +69,7 @@ public class UIDashboard : BaseView
 	{
 		GameController._instance.mLogicScheduler.UnSchedule("loopCheckDashboardADSButton");
 		PanelManager.instance.CloseCurrentPanel();
-		SDKSupervisorDemo.GADesignEvent("IncomePower_Close", new string[0]);
+		SDKSupervisorDemo.GADesignEvent("IncomePower_Close");
 	}
 
 	private void ChangeNeedle()
@@ -83,7 +83,7 @@ public class UIDashboard : BaseView
 	public void InitNeedleState()
 	{
 		loopCheckDashboardADSButton();
-		SDKSupervisorDemo.GADesignEvent("IncomePower_Appear", new string[0]);
+		SDKSupervisorDemo.GADesignEvent("IncomePower_Appear");
 		needleImage.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, angleArrays[GameDataUtils._AllBuffsList[2].mlevel]));
 		_needleAnimation.Play();
 		if (GameDataUtils._AllBuffsList[2].mlevel == 0)

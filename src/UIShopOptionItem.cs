@@ -93,15 +93,12 @@ public class UIShopOptionItem : UIOptionItem
 			});
 			break;
 		case "FreeGem":
-			SDKSupervisorDemo.GADesignEvent("Shop_FreeGem_Click", new string[0]);
+			SDKSupervisorDemo.GADesignEvent("Shop_FreeGem_Click");
 			SDKSupervisorDemo._ins.ShowADS(2, 8, delegate
 			{
-				GameDataUtils._currentDiamond += (float)((int)GameDataUtils._randomContent.GemCount);
+				GameDataUtils._currentDiamond += (int)GameDataUtils._randomContent.GemCount;
 				CommonWorkFlow.CommonFlowEventMonitor._ins.DispatchDBEvent("UpGentext", null);
-				SDKSupervisorDemo.GADesignEvent("Shop_FreeGem_Ads", new string[]
-				{
-					"2"
-				});
+				SDKSupervisorDemo.GADesignEvent("Shop_FreeGem_Ads", "2");
 			});
 			break;
 		case "Once100G":
