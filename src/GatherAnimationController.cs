@@ -63,10 +63,10 @@ public class GatherAnimationController : MonoBehaviour
         }
     }
 
-    public void PlayCoinAnimation(Vector2 EndPos, SingleParticleSysCtrl[] effects, int AnimationType = 0)
+    public void PlayCoinAnimation(Vector2 EndPos, SingleParticleSysCtrl[] effects, int AnimationType = (int)GetAwardRewordsType.GTAT_Coin)
     {
         _AnimationType = AnimationType;
-        if (AnimationType == 0)
+        if (AnimationType == (int)GetAwardRewordsType.GTAT_Coin)
         {
             coinCollectEffects = effects;
             if (coinIndexInList == 1)
@@ -77,7 +77,7 @@ public class GatherAnimationController : MonoBehaviour
             AnimationCallBack(EndPos, AnimationType);
 
         }
-        else if (AnimationType == 1)
+        else if (AnimationType == (int)GetAwardRewordsType.GTAT_Diamond)
         {
             DiamonEffects = effects;
             if (DiamondIndexInList == 1)
@@ -94,10 +94,10 @@ public class GatherAnimationController : MonoBehaviour
     }
     private void ShowAniamtion(Vector2 EndPos, int AnimationType)
     {
-        if (AnimationType == 0)
+        if (AnimationType == (int)GetAwardRewordsType.GTAT_Coin)
         {
         }
-        else if (AnimationType == 1)
+        else if (AnimationType == (int)GetAwardRewordsType.GTAT_Diamond)
         {
             if (DiamondIndexInList >= diamondCopyObj.Length)
             {

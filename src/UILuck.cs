@@ -105,7 +105,7 @@ public class UILuck : BaseView
             GameDataUtils._currentMoney += _money;
             cEvent._Money= _money;
             CommonFlowEventMonitor._ins.DispatchDBEvent("UpdateTextMoney", cEvent);
-            cEvent.GatherTypeAnim = 0;
+            cEvent.GatherTypeAnim = (int)GetAwardRewordsType.GTAT_Coin;
             CommonFlowEventMonitor._ins.DispatchDBEvent("ShowCoinAnimation", cEvent);
         }
         ReSetRandom();
@@ -162,7 +162,7 @@ public class UILuck : BaseView
                     
                      SDKSupervisorDemo.GADesignEvent("RandomEvent" + aplaceID + "_x2Click_Ads", "2");
 
-                     cEvent.GatherTypeAnim = 0;
+                     cEvent.GatherTypeAnim = (int)GetAwardRewordsType.GTAT_Coin;
                      CommonFlowEventMonitor._ins.DispatchDBEvent("ShowCoinAnimation", cEvent);
                
                  });

@@ -31,7 +31,7 @@ public class UIMain : MonoBehaviour
         hud.Find("Gather").GetComponent<Button>().onClick.AddListener(OnGather);
         hud.Find("Achievements").GetComponent<Button>().onClick.AddListener(OnAchievements);
         hud.Find("Dashboard").GetComponent<Button>().onClick.AddListener(OnDashboard);
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < _buffViews.Length; i++)
         {
             _buffViews[i] = hud.Find("Buffs/Buff" + i).GetComponent<UI_BuffView>();
         }
@@ -140,13 +140,13 @@ public class UIMain : MonoBehaviour
 
     private void OnShowCoinAnimation(CEventObj obj)
     {
-        if (obj.GatherTypeAnim == 0)
+        if (obj.GatherTypeAnim == (int)GetAwardRewordsType.GTAT_Coin)
         {
-            _gatherAnimation.PlayCoinAnimation(_moneyText.transform.position, _moneyEffects, 0);
+            _gatherAnimation.PlayCoinAnimation(_moneyText.transform.position, _moneyEffects, (int)GetAwardRewordsType.GTAT_Coin);
         }
         else
         {
-            _gatherAnimation.PlayCoinAnimation(_gemText.transform.position, _gemEffects, 1);
+            _gatherAnimation.PlayCoinAnimation(_gemText.transform.position, _gemEffects, (int)GetAwardRewordsType.GTAT_Diamond);
         }
     }
 }

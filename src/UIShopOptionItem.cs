@@ -205,7 +205,7 @@ public class UIShopOptionItem : UIOptionItem
 	private void ShowDiamondAnimation()
 	{
 		this.cEvent.StartPos = this._icon.transform.position;
-		this.cEvent.GatherTypeAnim = 1;
+		this.cEvent.GatherTypeAnim = (int)GetAwardRewordsType.GTAT_Diamond;
 		CommonWorkFlow.CommonFlowEventMonitor._ins.DispatchDBEvent("ShowCoinAnimation", this.cEvent);
 	}
 }
