@@ -106,7 +106,7 @@ public class GatherAnimationController : MonoBehaviour
                 return;
             }
 
-            MyAnimation(diamondCopyObj[DiamondIndexInList], EndPos);
+            FlyToEndPos(diamondCopyObj[DiamondIndexInList], EndPos);
             DiamondIndexInList++;
             _mScheduler.Schedule(() =>
             {
@@ -125,46 +125,46 @@ public class GatherAnimationController : MonoBehaviour
         switch (callBackType)
         {
             case 0:
-                MyAnimation(coinCopyObj[1], EndPos);
-                MyAnimation(coinCopyObj[2], EndPos);
+                FlyToEndPos(coinCopyObj[1], EndPos);
+                FlyToEndPos(coinCopyObj[2], EndPos);
                 break;
             case 1:
-                MyAnimation(coinCopyObj[3], EndPos);
-                MyAnimation(coinCopyObj[4], EndPos);
+                FlyToEndPos(coinCopyObj[3], EndPos);
+                FlyToEndPos(coinCopyObj[4], EndPos);
                 break;
             case 2:
-                MyAnimation(coinCopyObj[5], EndPos);
-                MyAnimation(coinCopyObj[6], EndPos);
-                MyAnimation(coinCopyObj[7], EndPos);
+                FlyToEndPos(coinCopyObj[5], EndPos);
+                FlyToEndPos(coinCopyObj[6], EndPos);
+                FlyToEndPos(coinCopyObj[7], EndPos);
                 break;
             case 3:
-                MyAnimation(coinCopyObj[8], EndPos);
-                MyAnimation(coinCopyObj[9], EndPos);
+                FlyToEndPos(coinCopyObj[8], EndPos);
+                FlyToEndPos(coinCopyObj[9], EndPos);
                 break;
             case 4:
-                MyAnimation(coinCopyObj[10], EndPos);
-                MyAnimation(coinCopyObj[11], EndPos);
-                MyAnimation(coinCopyObj[12], EndPos);
+                FlyToEndPos(coinCopyObj[10], EndPos);
+                FlyToEndPos(coinCopyObj[11], EndPos);
+                FlyToEndPos(coinCopyObj[12], EndPos);
                 break;
             default:
                 break;
         }
     }
 
-    private void MyAnimation(RectTransform _bezier, Vector2 EndPos)
+    private void FlyToEndPos(RectTransform _copy, Vector2 EndPos)
     {
         DG.Tweening.DOTween.To(() =>
           {
-              return _bezier.anchoredPosition;
+              return _copy.anchoredPosition;
           },
            x =>
            {
-               _bezier.anchoredPosition = x;
+               _copy.anchoredPosition = x;
            },
          EndPos, 0.5f).SetEase(Ease.InCubic).OnComplete(() =>
          {
-             _bezier.anchoredPosition = Vector3.one * 4000;
-             if (System.Array.IndexOf(coinCopyObj, _bezier) >= 0)
+             _copy.anchoredPosition = Vector3.one * 4000;
+             if (System.Array.IndexOf(coinCopyObj, _copy) >= 0)
              {
                  PlayeEffectFlyEnd(coinCollectEffects);
 

@@ -25,8 +25,8 @@ public class SDKSupervisorDemo : SDKSupervisor
     private bool useFySDK;
     private Callback _isfinish;
     public DBManager _dBManager;
-    private int ScreenASDShowCD = 30;
-    private bool CanScreenASDShow = true;
+    private int ScreenADSShowCD = 30;
+    private bool CanScreenADSShow = true;
 
     public bool ADSPlaying
     {
@@ -238,11 +238,11 @@ public class SDKSupervisorDemo : SDKSupervisor
     /// </summary>
     private void loopAdsShowCD()
     {
-        ScreenASDShowCD--;
-        if (ScreenASDShowCD <= 0)
+        ScreenADSShowCD--;
+        if (ScreenADSShowCD <= 0)
         {
-            ScreenASDShowCD = 30;
-            CanScreenASDShow = true;
+            ScreenADSShowCD = 30;
+            CanScreenADSShow = true;
             return;
         }
         GameController._instance.mLogicScheduler.Schedule(loopAdsShowCD, 1f, "loopAdsShowCD");
@@ -297,7 +297,7 @@ public class SDKSupervisorDemo : SDKSupervisor
             {
                 return;
             }
-            if (!CanScreenASDShow)
+            if (!CanScreenADSShow)
             {
                 return;
             }
@@ -305,7 +305,7 @@ public class SDKSupervisorDemo : SDKSupervisor
             {
                 return;
             }
-            CanScreenASDShow = false;
+            CanScreenADSShow = false;
             loopAdsShowCD();
         }
         m_AdPlace = adPlace;

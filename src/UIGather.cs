@@ -127,8 +127,8 @@ public class UIGather : BaseView
         }
         if (GameController._instance._mapRoot.guidancethreePoint && GameDataUtils.IsinGuidance)
         {
-            GuidanceUIController t =  GameController._instance.OpenGuidanceUICtrl(_mGather.image);
-            t.hasClick = () => {
+            GuidanceUIController guidance =  GameController._instance.OpenGuidanceUICtrl(_mGather.image);
+            guidance.hasClick = () => {
                 //点击Gather按钮后触发引导数据
                 SDKSupervisorDemo.GADesignEvent("Guide_Gather2");
                 SDKSupervisorDemo._ins.FBDataTrutorial(1);
