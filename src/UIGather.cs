@@ -53,15 +53,15 @@ public class UIGather : BaseView
     }
     private int CaculateUnluck()
     {
-        int num = 0;
+        int unlockedCount = 0;
         for (int i = 0; i < GameDataUtils._ballOptionData.Count; i++)
         {
             if (GameDataUtils._ballOptionData[i].IsUpgrades)
             {
-                num++;
+                unlockedCount++;
             }
         }
-        return num;
+        return unlockedCount;
     }
     private void loopCheckAdsShowState()
     {
